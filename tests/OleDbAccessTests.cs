@@ -37,6 +37,15 @@ namespace jalreLia.Tests
         }
 
         [Fact]
+        public void OpenWithoutTextOpensTheGivenConnection()
+        {
+            OleDbAccess shared = new OleDbAccess(new OleDbConnection(this.connText));
+            shared.open();
+            Assert.Equal("pen", shared.sqlObject("select name from goods where id = 1"));
+            shared.close();
+        }
+
+        [Fact]
         public void NonQueryCountsTouchedRows()
         {
             Assert.Equal(2, this.db.sqlNonQuery("update goods set price = price + 1 where price < 10"));

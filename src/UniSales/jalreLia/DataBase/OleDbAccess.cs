@@ -45,7 +45,13 @@ namespace jalreLia
             this.dbConn.Open();
         }
 
-        public void open() { }
+        /// <summary>
+        /// 该方法为打开已有的数据库连接
+        /// </summary>
+        public void open()
+        {
+            if (this.dbConn != null) this.dbConn.Open();
+        }
 
         /// <summary>
         /// 执行sqlText并返回影响的行数
